@@ -7,7 +7,8 @@ namespace MelvoRo
     {
         /* Production Server */
         public const int SchoolId = 5;
-        public const string ServerLink = "https://school-server.example/";
+        // SCHOOL_SERVER_LINK points the app at another server, such as a stand-in on this machine.
+        public static readonly string ServerLink = System.Environment.GetEnvironmentVariable("SCHOOL_SERVER_LINK") ?? "https://school-server.example/";
 
 
         /* Database Name */

@@ -44,7 +44,7 @@ namespace MelvoRo.SAL
             Items = new List<NotificationFeed>();
 
             int schoolId = 5;
-            var uri = new Uri(string.Format("{0}school_notifications_feed.json?school_id={1}", "https://school.example/", schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}school_notifications_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
 
             try
             {

@@ -39,7 +39,7 @@ namespace MelvoRo.SAL
 
             int schoolId = 5;
 
-            var uri = new Uri(string.Format("{0}school_feed.json?school_id={1}", "https://school.example/", schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}school_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
 
             try
             {
@@ -64,7 +64,7 @@ namespace MelvoRo.SAL
 
             int schoolId = 5;
 
-            var uri = new Uri(string.Format("{0}school_notifications_feed.json?school_id={1}", "https://school.example/", schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}school_notifications_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
 
             try
             {
@@ -89,7 +89,7 @@ namespace MelvoRo.SAL
 
             int schoolId = 5;
 
-            var uri = new Uri(string.Format("{0}class_rooms_feed.json?school_id={1}", "https://school.example/", schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}class_rooms_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
 
             try
             {
@@ -116,7 +116,7 @@ namespace MelvoRo.SAL
             _Homeworks = new List<HomeworkFeed>();
             int schoolId = 5;
 
-            var uri = new Uri(string.Format("{0}home_work_feed.json?school_id={1}&class_id={2}", "https://school.example/", schoolId.ToString(), classId.ToString()));
+            var uri = new Uri(string.Format("{0}home_work_feed.json?school_id={1}&class_id={2}", Constants.ServerLink, schoolId.ToString(), classId.ToString()));
 
             try
             {
@@ -141,7 +141,7 @@ namespace MelvoRo.SAL
 
             int schoolId = 5;
 
-            var uri = new Uri(string.Format("{0}schedule_feed.json?school_id={1}", "https://school.example/", schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}schedule_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
 
             try
             {

@@ -5,7 +5,7 @@ using MelvoRo.DAL;
 
 namespace MelvoRo.BL.Managers
 {
-    public static class SchoolActivityManager
+    public static partial class SchoolActivityManager
     {
         static SchoolActivityManager()
         {
@@ -46,7 +46,7 @@ namespace MelvoRo.BL.Managers
                         }
                     }
                 }
-                else if (list[i].CreatedAt != DateTime.MinValue)
+                if (list[i].CreatedAt != DateTime.MinValue)
                 {
                     list[i].Tag = SetTag(list[i].CreatedAt);
                 }

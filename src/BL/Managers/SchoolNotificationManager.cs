@@ -47,7 +47,7 @@ namespace MelvoRo.BL.Managers
                         }
                     }
                 }
-                else if (list[i].CreatedAt != DateTime.MinValue)
+                if (list[i].CreatedAt != DateTime.MinValue)
                 {
                     list[i].Tag = SetTag(list[i].CreatedAt);
                 }
