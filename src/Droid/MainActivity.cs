@@ -137,6 +137,17 @@ namespace MelvoRo.Droid
             base.OnResume();
         }
 
+        /// <summary>
+        /// The classroom picker (request 1100) may have changed the chosen classrooms, which the
+        /// drawer's submenu shows from OnCreate: rebuild the activity.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode == 1100)
+                Recreate();
+        }
+
         protected override void OnPause()
         {
             AppStatus.IsActive = false;

@@ -25,7 +25,7 @@ namespace MelvoRo.Droid.Adapters
     public class ScheduleAdapter : RecyclerView.Adapter
     {
         protected Activity context;
-        protected List<Schedule> schedules;
+        protected IList<Schedule> schedules;
         public PhotoAlbum mPhotoAlbum;
 
 
@@ -91,6 +91,7 @@ namespace MelvoRo.Droid.Adapters
 
 
             viewHolder.CreatedAt.Text = schedules[position].Tag;
+            viewHolder.ItemView.Tag = position;
 
             viewHolder.Image.LongClickable = true;
 
@@ -249,6 +250,7 @@ namespace MelvoRo.Droid.Adapters
         void view_Click(object sender, EventArgs e)
         {
             int position = (int)((View)sender).Tag;           
+            OnClick(position);
         }
 
         /// <summary>

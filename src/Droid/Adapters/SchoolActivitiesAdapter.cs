@@ -88,6 +88,7 @@ namespace MelvoRo.Droid.Adapters
 					.Into(vh.Image);
 			vh.Title.Text = schoolActivities[position].Comment;
             vh.CreatedAt.Text = schoolActivities[position].Tag;
+            vh.ItemView.Tag = position;
 
 
 
@@ -207,6 +208,7 @@ namespace MelvoRo.Droid.Adapters
 		void view_Click(object sender, EventArgs e)
 		{
 			int position = (int)((View)sender).Tag;
+			OnClick(position);
 		}
 		void  OnClick(int position)
 		{
