@@ -35,6 +35,13 @@ namespace MelvoRo.Tests
             probe.Stop();
             Url = "http://127.0.0.1:" + port + "/";
             Environment.SetEnvironmentVariable("SCHOOL_SERVER_LINK", Url);
+            foreach (var size in new[] { "medium", "original" })
+            {
+                Directory.CreateDirectory(Path.Combine(DataDir, size));
+                for (byte i = 1; i < 10; i++)
+                    foreach (var name in new[] { "p", "s" })
+                        File.WriteAllBytes(Path.Combine(DataDir, size, name + i + ".png"), new byte[] { i, (byte)size.Length });
+            }
             Start();
         }
 
