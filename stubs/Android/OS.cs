@@ -185,12 +185,14 @@ namespace Android.Content.Res
     public class Resources
     {
         readonly string folder;
+        readonly XElement values;
         readonly Dictionary<int, string> names = new Dictionary<int, string>();
         readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
         public Resources(Assembly app)
         {
             folder = Path.Combine(Path.GetDirectoryName(app.Location), "Resources");
+            values = XDocument.Load(Path.Combine(folder, "values", "strings.xml")).Root;
             var designer = app.GetCustomAttribute<Runtime.ResourceDesignerAttribute>();
             foreach (var kind in app.GetType(designer.FullName).GetNestedTypes())
                 foreach (var field in kind.GetFields().Where(f => f.IsLiteral))
@@ -218,7 +220,7 @@ namespace Android.Content.Res
         public string Text(string value) => value != null && value.StartsWith("@string/") ? GetString(Find(value)) : value;
 
         XElement Value(string tag, int id) =>
-            XDocument.Load(Path.Combine(folder, "values", "strings.xml")).Root.Elements(tag).First(e => (string)e.Attribute("name") == NameOf(id).Split('/')[1]);
+            values.Elements(tag).First(e => (string)e.Attribute("name") == NameOf(id).Split('/')[1]);
     }
 }
 

@@ -100,6 +100,7 @@ namespace Android.Views
     {
         static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
         static readonly XNamespace app = "http://schemas.android.com/apk/res-auto";
+        static List<Assembly> assemblies;
         readonly Context context;
 
         public LayoutInflater(Context context) { this.context = context; }
@@ -135,7 +136,7 @@ namespace Android.Views
         /// <summary>A tag names a class of this stand-in or of the app's libraries, case aside.</summary>
         static Type ViewType(string tag)
         {
-            var assemblies = new[] { typeof(View).Assembly }.Concat(Platform.App.GetReferencedAssemblies().Select(Assembly.Load)).ToList();
+            assemblies ??= new[] { typeof(View).Assembly }.Concat(Platform.App.GetReferencedAssemblies().Select(Assembly.Load)).ToList();
             return new[] { tag, "Android.Widget." + tag, "Android.Views." + tag }
                 .SelectMany(name => assemblies.Select(a => a.GetType(name, false, true)))
                 .First(t => t != null);
