@@ -7,9 +7,9 @@ using MelvoRo.Droid.Screens;
 namespace MelvoRo.Droid
 {
     /// <summary>
-    /// Checks the school's server in the background every CheckInterval: notices, activities and
-    /// the homework of each chosen classroom. What a check adds while the app is not in front is
-    /// announced by a notification that opens MainActivity on it.
+    /// Checks the school's server every CheckInterval while the app is not in front (the screens
+    /// sync while it is): notices, activities and the homework of each chosen classroom. What a
+    /// check adds is announced by a notification that opens MainActivity on it.
     /// </summary>
     [Service]
     public class GalnotroServerService : Service
@@ -29,13 +29,13 @@ namespace MelvoRo.Droid
 
         private async void Check()
         {
-            if (await FeedsManager.UpdateNotificationsFromService() && !AppStatus.IsActive)
+            if (!AppStatus.IsActive && await FeedsManager.UpdateNotificationsFromService())
                 Notify(NotificationFragment.NOTIFICATIO_ID, Resource.String.newNotices, Open("fromNote"));
-            if (await FeedsManager.UpdateActivitiesFromService() && !AppStatus.IsActive)
+            if (!AppStatus.IsActive && await FeedsManager.UpdateActivitiesFromService())
                 Notify(ACTIVITIES_ID, Resource.String.newActivities, Open("fromActivity"));
             foreach (var room in ClassRoomManager.GetClassRooms())
             {
-                if (room.Chosen && await FeedsManager.UpdateHomeworkFromService(room.ServerId) && !AppStatus.IsActive)
+                if (room.Chosen && !AppStatus.IsActive && await FeedsManager.UpdateHomeworkFromService(room.ServerId))
                     Notify(HOMEWORK_ID + room.ServerId, Resource.String.newHomework, Open("fromHomework").PutExtra("serverId", room.ServerId).PutExtra("className", room.GradeName + " " + room.Section));
             }
             handler.PostDelayed(Check, CheckInterval);

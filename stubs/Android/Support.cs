@@ -1,5 +1,6 @@
 // Stand-in of the Android support libraries (v4, v7 AppCompat and RecyclerView, design): only
-// what the app calls. The drawer is never shown open here: the device picks its items directly.
+// what the app calls. The drawer opens only when the person swipes it open; the device picks its
+// items directly.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -22,9 +23,13 @@ namespace Android.Support.V4.Widget
     public class DrawerLayout : ViewGroup
     {
         public DrawerLayout(Context context) : base(context) { }
+        bool open;
         public void SetDrawerListener(object listener) { }
-        public bool IsDrawerOpen(int gravity) => false;
-        public void CloseDrawers() { }
+        public bool IsDrawerOpen(int gravity) => open;
+        public void CloseDrawers() => open = false;
+
+        /// <summary>The person's swipe from the edge: the drawer opens.</summary>
+        public void Swipe() => open = true;
     }
 
     public class SwipeRefreshLayout : ViewGroup

@@ -20,7 +20,7 @@ namespace MelvoRo.Stubs
 {
     public class Phone
     {
-        const string Help = "commands: screen | nav ITEM | tap ID [ROW] | hold ID [ROW] | choose ITEM | pull | back | home | resume | notifications | open N | start ACTIVITY [key=value ...] | wait SECONDS | quit";
+        const string Help = "commands: screen | nav ITEM | tap ID [ROW] | hold ID [ROW] | choose ITEM | pull | drawer | back | home | resume | notifications | open N | start ACTIVITY [key=value ...] | wait SECONDS | quit";
 
         public static void Main(string[] args)
         {
@@ -97,6 +97,9 @@ namespace MelvoRo.Stubs
                 case "pull":
                     First<SwipeRefreshLayout>(front).Pull();
                     break;
+                case "drawer":
+                    First<DrawerLayout>(front).Swipe();
+                    break;
                 case "back":
                     if (Platform.OpenMenu != null)
                     {
@@ -155,6 +158,8 @@ namespace MelvoRo.Stubs
                 line += box.Checked ? " [x]" : " [ ]";
             if (view is TextView text && text.Text != null)
                 line += " \"" + text.Text + "\"";
+            if (view is DrawerLayout drawer)
+                line += drawer.IsDrawerOpen(0) ? " (open)" : " (closed)";
             if (view is ImageView image)
                 line += " <" + image.Picture + ">";
             Console.WriteLine(line);

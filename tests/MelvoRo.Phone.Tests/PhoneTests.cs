@@ -73,6 +73,7 @@ namespace MelvoRo.Tests
             Assert.Contains("#Title \"activity 3\"", screen);
             Assert.Contains("#Title \"activity 2\"", screen);
             Assert.DoesNotContain("activity 1", screen);
+            Assert.Equal("vibrate: 100 ms\n", Do("hold Image 0"));
         }
 
         [Fact]
@@ -113,7 +114,8 @@ namespace MelvoRo.Tests
             Assert.Contains("ImageViewAsync #cardImage <" + Url + "medium/s1.png>\n              TextView #cardTag \"Yesterday\"", Do("nav nav_schedule", "screen"));
             Write("schedule", Schedule(1, Day(1)), Schedule(2, Day(0)));
             Assert.Contains("<" + Url + "medium/s2.png>", Do("pull", "screen"));
-            Assert.Contains("toast: Image was saved to the Gallery!", Do("hold cardImage 0", "choose Save"));
+            Assert.Equal("vibrate: 100 ms\n", Do("hold cardImage 0"));
+            Assert.Contains("toast: Image was saved to the Gallery!", Do("choose Save"));
             Assert.Single(Directory.GetFiles(Path.Combine(Home, "sdcard", "Sample School")));
         }
 
@@ -158,6 +160,7 @@ namespace MelvoRo.Tests
             Do("nav nav_notifications", "nav nav_schedule");
             Assert.Contains("#NotificationListView", Do("back", "screen"));
             Assert.Contains("#textViewCreatedAt", Do("back", "screen"));
+            Assert.Matches(@"(?s)DrawerLayout #drawer_layout \(closed\).*#textViewCreatedAt", Do("drawer", "back", "screen"));
             Assert.Contains("app closed", Do("back"));
             Assert.Empty(Platform.Activities);
         }
@@ -167,9 +170,11 @@ namespace MelvoRo.Tests
         {
             Launch();
             Looper.MainLooper.Send(_ => Platform.Notifications.Clear(), null);
+            Do("nav nav_notifications");
             Write("school_notifications", Notice(1, Day(1)), Notice(2, Day(0)));
             Do("wait 11");
             Assert.Empty(Platform.Notifications);
+            Assert.Contains("TextView #title \"notice 2\"", Do("pull", "screen"));
 
             Do("home");
             Write("school_notifications", Notice(1, Day(1)), Notice(2, Day(0)), Notice(3, Day(0)));

@@ -103,6 +103,8 @@ namespace MelvoRo.Droid.Adapters
 
             // The tap handler is attached once per recycled image view. It reads urlOriginal from
             // the holder at tap time, so it always opens the row that is currently bound.
+            // The long-press handler below is attached once in the same way.
+            bool firstBind = !viewHolder.Image.HasOnClickListeners;
             if (!viewHolder.Image.HasOnClickListeners)
             {
                 viewHolder.Image.Click += (sender, e) =>
@@ -119,6 +121,7 @@ namespace MelvoRo.Droid.Adapters
 
             // A 100 ms vibration confirms the long press before the save/share popup opens,
             // anchored on the image.
+            if (firstBind)
             viewHolder.Image.LongClick += (sender, e) =>
             {
                 var view = (View)sender;

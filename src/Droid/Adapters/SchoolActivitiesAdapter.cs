@@ -100,6 +100,8 @@ namespace MelvoRo.Droid.Adapters
 			vh.urlOriginal = item.PicUrl.Replace("/medium", "/original");
 			// Holders are recycled, so the click handler is added only once. It reads
 			// vh.urlOriginal at click time and so opens the picture currently bound.
+			// The long press below is added once per holder in the same way.
+			bool firstBind = !vh.Image.HasOnClickListeners;
 			if (!vh.Image.HasOnClickListeners) {	
 				vh.Image.Click += (sender, e) => {
 					View v = (View)sender;
@@ -109,6 +111,7 @@ namespace MelvoRo.Droid.Adapters
 				};
 			}
 
+			if (firstBind)
 			vh.Image.LongClick += (sender, e) => {
 				View v = (View)sender;
 				Vibrator vibrator = (Vibrator)v.Context.GetSystemService(Context.VibratorService);
