@@ -37,7 +37,7 @@ namespace Android.Support.V4.Widget
         public SwipeRefreshLayout(Context context) : base(context) { }
         public bool Refreshing { get; set; }
         public event EventHandler Refresh;
-        public void SetColorSchemeColors(params int[] colors) { }
+        public void SetColorSchemeResources(params int[] colorResIds) { }
 
         /// <summary>The person's swipe down: the spinner shows and Refresh is raised.</summary>
         public void Pull()

@@ -90,7 +90,13 @@ namespace MelvoRo.Tests
             Assert.Equal(File.ReadAllBytes(Path.Combine(DataDir, "original", "p2.png")), File.ReadAllBytes(file));
             Assert.Contains("broadcast: android.intent.action.MEDIA_SCANNER_SCAN_FILE file://" + file, saved);
 
-            Assert.Contains("chooser: Share Image for android.intent.action.SEND image/jpeg", Do("hold Image 0", "choose Share"));
+            Assert.Contains("chooser: Share Image for android.intent.action.SEND image/jpeg android.intent.extra.STREAM=file:///", Do("hold Image 0", "choose Share"));
+
+            Write("school", Activity(1, Day(2)), Activity(2, Day(0)), Activity(10, Day(0)));
+            var missing = Do("pull", "hold Image 0", "choose Save", "hold Image 0", "choose Share");
+            Assert.DoesNotContain("FATAL", missing);
+            Assert.DoesNotContain("toast:", missing);
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(Home, "sdcard", "Madrasti")).Length);
         }
 
         [Fact]
@@ -116,6 +122,9 @@ namespace MelvoRo.Tests
             Assert.Contains("<" + Url + "medium/s2.png>", Do("pull", "screen"));
             Assert.Equal("vibrate: 100 ms\n", Do("hold cardImage 0"));
             Assert.Contains("toast: Image was saved to the Gallery!", Do("choose Save"));
+            Assert.Single(Directory.GetFiles(Path.Combine(Home, "sdcard", "Sample School")));
+            Write("schedule", Schedule(1, Day(1)), Schedule(2, Day(0)), Schedule(10, Day(0)));
+            Assert.DoesNotContain("FATAL", Do("pull", "hold cardImage 0", "choose Save", "hold cardImage 0", "choose Share"));
             Assert.Single(Directory.GetFiles(Path.Combine(Home, "sdcard", "Sample School")));
         }
 

@@ -147,6 +147,8 @@ namespace MelvoRo.Droid.Adapters
 
                             Client.DownloadDataCompleted += (s, e2) =>
                             {
+                                // A failed download has no Result to read, so nothing is saved.
+                                if (e2.Error != null) return;
                                 byte[] bData = e2.Result;
                                 // Images go into a folder named after the app at the root of
                                 // external storage. Mkdirs also creates any missing parent folders
@@ -184,6 +186,7 @@ namespace MelvoRo.Droid.Adapters
                         case Resource.Id.action_share:
                             Client.DownloadDataCompleted += (s, e2) =>
                                 {
+                                    if (e2.Error != null) return;
                                     byte[] bData = e2.Result;
                                     Java.IO.File file1 = new Java.IO.File(
                                         Android.OS.Environment.ExternalStorageDirectory.AbsolutePath +
@@ -203,7 +206,7 @@ namespace MelvoRo.Droid.Adapters
                                     //Refresh the Gallery with new image On SD card.
                                     Intent sdintent = new Intent(Intent.ActionMediaScannerScanFile);
                                     string path_image = "";
-                                    if (System.IO.File.Exists(fpath + "/" + imageName))
+                                    if (!System.IO.File.Exists(fpath + "/" + imageName))
                                     {
                                         path_image = fpath + "/" + imageName;
                                     }

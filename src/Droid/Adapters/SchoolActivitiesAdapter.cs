@@ -129,7 +129,8 @@ namespace MelvoRo.Droid.Adapters
 					{
 					case Resource.Id.Save:
 						webClient.DownloadDataCompleted += (s, e2) => {
-								// Reading Result rethrows if the download failed or was cancelled.
+								// A failed download has no Result to read, so nothing is saved.
+								if (e2.Error != null) return;
 								byte[] bytes = e2.Result;
 								 Java.IO.File file = new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath
 										+ "/Madrasti/");
@@ -155,6 +156,7 @@ namespace MelvoRo.Droid.Adapters
 						break;
 					case Resource.Id.Share:
 						webClient.DownloadDataCompleted += (s, e2) => {
+								if (e2.Error != null) return;
 								byte[] bytes = e2.Result;
 								 Java.IO.File file = new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath
 										 + "/Madrasti/");
@@ -171,7 +173,7 @@ namespace MelvoRo.Droid.Adapters
 
 								 Intent mediaScanIntent = new Intent(Intent.ActionMediaScannerScanFile);
 								 string pathLocal = "";
-								 if (System.IO.File.Exists(dirPath + "/" + fileName))
+								 if (!System.IO.File.Exists(dirPath + "/" + fileName))
 								 {
 									 pathLocal = dirPath + "/" + fileName;
 								 }
@@ -187,7 +189,7 @@ namespace MelvoRo.Droid.Adapters
 								 Intent i = new Intent();
 								 i.SetAction(Intent.ActionSend);
 								 i.SetType("image/jpeg");
-								 i.PutExtra(Intent.ExtraStream, Android.Net.Uri.Parse(pathLocal));
+								 i.PutExtra(Intent.ExtraStream, Android.Net.Uri.FromFile(new Java.IO.File(pathLocal)));
 								 context.StartActivity(Intent.CreateChooser(i, "Share Image"));
 								 
 

@@ -55,18 +55,16 @@ namespace MelvoRo.Droid.Screens
 			mRecyclerView = view.FindViewById <RecyclerView>(Resource.Id.recyclerView);
 			mLayoutManager = new LinearLayoutManager(view.Context);
 			mRecyclerView.SetLayoutManager(mLayoutManager);
-			// Runs only until its first incomplete await, then the rest of OnCreateView continues.
-			// Its continuation uses mAdapter, so the adapter must be assigned before the service
-			// call completes.
-			UpdateFromService();
 			mAdapter = new SchoolActivitiesAdapter(this);
 			mRecyclerView.SetAdapter(mAdapter);
+			// Its continuation uses mAdapter, so it starts once the adapter is assigned.
+			UpdateFromService();
 			// The context menu is registered on the whole list, so OnCreateContextMenu sees the
 			// RecyclerView itself as v.
 			RegisterForContextMenu(mRecyclerView);
             
 			refresher = view.FindViewById<SwipeRefreshLayout>(Resource.Id.refresher);
-			refresher.SetColorSchemeColors(Resource.Color.swipeRefreshColor1, Resource.Color.swipeRefreshColor2, Resource.Color.swipeRefreshColor3, Resource.Color.swipeRefreshColor4);
+			refresher.SetColorSchemeResources(Resource.Color.swipeRefreshColor1, Resource.Color.swipeRefreshColor2, Resource.Color.swipeRefreshColor3, Resource.Color.swipeRefreshColor4);
 			refresher.Refresh += HandleRefresh;
 			return view;
 		}

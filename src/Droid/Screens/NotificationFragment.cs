@@ -50,14 +50,14 @@ namespace MelvoRo.Droid.Screens
 			// Use this to return your custom view for this Fragment
 			var view = inflater.Inflate(Resource.Layout.Notifications, container, false);
 			ListView notificationsListView = view.FindViewById<ListView>(Resource.Id.NotificationListView);
-			// Its continuation touches both schoolNotificatiosAdapter and refresher, and both are
-			// assigned only after this call. They must be set before the service call completes.
-			UpdateFromService();
 			schoolNotificatiosAdapter = new SchoolNotificationListAdapter(this);
 			notificationsListView.Adapter = schoolNotificatiosAdapter;
 			refresher = view.FindViewById<SwipeRefreshLayout>(Resource.Id.refresher);
-			refresher.SetColorSchemeColors(Resource.Color.swipeRefreshColor1, Resource.Color.swipeRefreshColor2, Resource.Color.swipeRefreshColor3, Resource.Color.swipeRefreshColor4);
+			refresher.SetColorSchemeResources(Resource.Color.swipeRefreshColor1, Resource.Color.swipeRefreshColor2, Resource.Color.swipeRefreshColor3, Resource.Color.swipeRefreshColor4);
 			refresher.Refresh += HandleRefresh;
+			// Its continuation touches both schoolNotificatiosAdapter and refresher, so it starts
+			// once both are assigned.
+			UpdateFromService();
 			return view;
 		}
 

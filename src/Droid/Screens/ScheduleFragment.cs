@@ -53,15 +53,14 @@ namespace MelvoRo.Droid.Screens
 			recyclerView = view.FindViewById<RecyclerView>(Resource.Id.recyclerView);
 			layoutManager = new LinearLayoutManager(view.Context);
 			recyclerView.SetLayoutManager(layoutManager);
-			// Runs until its first incomplete await. Its continuation uses adapter, which is
-			// assigned on the next line, so the service call must not complete before then.
-			UpdateFromService();
 			adapter = new ScheduleAdapter(this);
 			recyclerView.SetAdapter(adapter);
+			// Its continuation uses adapter, so it starts once the adapter is assigned.
+			UpdateFromService();
 			RegisterForContextMenu(recyclerView);
 
 			refresher = view.FindViewById<SwipeRefreshLayout>(Resource.Id.refresher);
-			refresher.SetColorSchemeColors(Resource.Color.swipeRefreshColor1, Resource.Color.swipeRefreshColor2, Resource.Color.swipeRefreshColor3, Resource.Color.swipeRefreshColor4);
+			refresher.SetColorSchemeResources(Resource.Color.swipeRefreshColor1, Resource.Color.swipeRefreshColor2, Resource.Color.swipeRefreshColor3, Resource.Color.swipeRefreshColor4);
 			refresher.Refresh += HandleRefresh;
 			return view;
 		}
