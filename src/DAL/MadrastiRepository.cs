@@ -38,12 +38,10 @@ namespace MelvoRo.DAL
         {
             get
             {
-                var sqliteFilename = "Galnotro.db3";
                 // On Android, Personal maps to the app's private files folder, so the database
                 // file stays with the app.
                 string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal); // Documents folder
-                var path = System.IO.Path.Combine(documentsPath, sqliteFilename);
-                return path;
+                return System.IO.Path.Combine(documentsPath, Constants.dbName);
             }
         }
 

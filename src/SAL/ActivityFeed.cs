@@ -49,8 +49,7 @@ namespace MelvoRo.SAL
 
             Items = new List<ActivityFeed>();
 
-            int schoolId = 5;
-            var uri = new Uri(string.Format("{0}school_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}school_feed.json?school_id={1}", Constants.ServerLink, Constants.SchoolId));
 
             try
             {

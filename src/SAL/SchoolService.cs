@@ -37,9 +37,7 @@ namespace MelvoRo.SAL
 
             Activities = new List<ActivityFeed>();
 
-            int schoolId = 5;
-
-            var uri = new Uri(string.Format("{0}school_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}school_feed.json?school_id={1}", Constants.ServerLink, Constants.SchoolId));
 
             try
             {
@@ -62,9 +60,7 @@ namespace MelvoRo.SAL
 
             Notifications = new List<NotificationFeed>();
 
-            int schoolId = 5;
-
-            var uri = new Uri(string.Format("{0}school_notifications_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}school_notifications_feed.json?school_id={1}", Constants.ServerLink, Constants.SchoolId));
 
             try
             {
@@ -87,9 +83,7 @@ namespace MelvoRo.SAL
 
             _ClassRooms = new List<ClassRoomsFeed>();
 
-            int schoolId = 5;
-
-            var uri = new Uri(string.Format("{0}class_rooms_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}class_rooms_feed.json?school_id={1}", Constants.ServerLink, Constants.SchoolId));
 
             try
             {
@@ -114,9 +108,7 @@ namespace MelvoRo.SAL
         {
 
             _Homeworks = new List<HomeworkFeed>();
-            int schoolId = 5;
-
-            var uri = new Uri(string.Format("{0}home_work_feed.json?school_id={1}&class_id={2}", Constants.ServerLink, schoolId.ToString(), classId.ToString()));
+            var uri = new Uri(string.Format("{0}home_work_feed.json?school_id={1}&class_id={2}", Constants.ServerLink, Constants.SchoolId, classId.ToString()));
 
             try
             {
@@ -139,9 +131,7 @@ namespace MelvoRo.SAL
 
             Schedules = new List<ScheduleFeed>();
 
-            int schoolId = 5;
-
-            var uri = new Uri(string.Format("{0}schedule_feed.json?school_id={1}", Constants.ServerLink, schoolId.ToString()));
+            var uri = new Uri(string.Format("{0}schedule_feed.json?school_id={1}", Constants.ServerLink, Constants.SchoolId));
 
             try
             {

@@ -50,7 +50,7 @@ namespace MelvoRo.BL.Managers
                 // of being stored already flagged.
                 if (!found && !activity.is_deleted)
                 {
-                    SchoolActivityManager.SaveSchoolActivity(new SchoolActivity { SchoolId = 5, ServerId = activity.activity_id, PicUrl = activity.pic_url, Comment = activity.comment, CreatedAt = activity.created_at });
+                    SchoolActivityManager.SaveSchoolActivity(new SchoolActivity { SchoolId = Constants.SchoolId, ServerId = activity.activity_id, PicUrl = activity.pic_url, Comment = activity.comment, CreatedAt = activity.created_at });
                     isUpdated = true;
                 }
             }

@@ -22,7 +22,7 @@ namespace MelvoRo.Droid.Adapters
         {
             // Locate and cache view references:
             Image = itemView.FindViewById<ImageView>(Resource.Id.cardImage);
-            Caption = itemView.FindViewById<TextView>(2131165376);
+            Caption = itemView.FindViewById<TextView>(Resource.Id.cardTag);
             // Needed so the item view can receive long presses.
             itemView.LongClickable = true;
         }
