@@ -68,7 +68,6 @@ namespace MelvoRo.Droid
                         myDynamicSubMenu.Add(0, Room.ServerId, 0, " واجبات الصف " + Room.GradeName + " " + Room.Section);
             }
 
-            int count = myDynamicSubMenu.Size();
             // With no chosen classrooms a placeholder with id 9 is shown; the item handler ignores
             // id 9.
             if (myDynamicSubMenu.Size() == 0)

@@ -30,9 +30,7 @@ namespace MelvoRo.Droid.Adapters
         }
         public void update()
         {
-            // Requires GetClassRooms to return a List<ClassRoom>. The cast throws for any other
-            // IList.
-            groups = (List<ClassRoom>)ClassRoomManager.GetClassRooms();
+            groups = ClassRoomManager.GetClassRooms();
         }
         public override long GetItemId(int position)
         {
@@ -73,10 +71,9 @@ namespace MelvoRo.Droid.Adapters
         void ChosenChk_Click(object sender, EventArgs e)
         {
             var chkChosen = sender as CheckBox;
-            ClassRoom classRoom = new ClassRoom();
             // Looked up again by ServerId, so the saved record is the stored one and not a row
             // copy.
-            classRoom = ClassRoomManager.GetClassRoomByServerId((int)chkChosen.Tag);
+            ClassRoom classRoom = ClassRoomManager.GetClassRoomByServerId((int)chkChosen.Tag);
             if (classRoom != null)
             {
                 // Checked already holds the toggled state when Click fires.

@@ -165,10 +165,9 @@ namespace MelvoRo.Droid.Adapters
                                 // 636000000000000000_sa.png. Two saves only get the same name if
                                 // they fall within the same tick.
                                 var file = System.DateTime.Now.Ticks;
-                                var file_name = file.ToString() + "_sa" + ".png";
+                                var imageName = file.ToString() + "_sa" + ".png";
 
                                 string fpath = file1.AbsolutePath;
-                                string imageName = file_name;
 
                                 System.IO.File.WriteAllBytes(System.IO.Path.Combine(fpath, imageName), bData);
                                 //Refresh the Gallery with new image On SD card.
@@ -197,10 +196,9 @@ namespace MelvoRo.Droid.Adapters
                                     }
 
                                     var file = System.DateTime.Now.Ticks;
-                                    var file_name = file.ToString() + "_sa" + ".png";
+                                    var imageName = file.ToString() + "_sa" + ".png";
 
                                     string fpath = file1.AbsolutePath;
-                                    string imageName = file_name;
 
                                     System.IO.File.WriteAllBytes(System.IO.Path.Combine(fpath, imageName), bData);
                                     //Refresh the Gallery with new image On SD card.
@@ -222,7 +220,7 @@ namespace MelvoRo.Droid.Adapters
                                     var sendIntent = new Android.Content.Intent(Android.Content.Intent.ActionSend);
                                     sendIntent.SetType("image/jpeg");
                                     sendIntent.PutExtra(Android.Content.Intent.ExtraStream, Android.Net.Uri.FromFile(new Java.IO.File(path_image)));
-                                    ((Android.Content.Context)context).StartActivity(Android.Content.Intent.CreateChooser(
+                                    context.StartActivity(Android.Content.Intent.CreateChooser(
                                         sendIntent, "Share Image"));
 
                                 };

@@ -69,8 +69,7 @@ namespace MelvoRo.Droid.Adapters
             // Attached once per created view, not per bind, so recycling does not stack this
             // handler.
             itemView.Click += view_Click;
-            var viewHolder = new ViewHolder(itemView);
-            return viewHolder;
+            return new ViewHolder(itemView);
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)

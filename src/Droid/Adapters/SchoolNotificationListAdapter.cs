@@ -29,9 +29,8 @@ namespace MelvoRo.Droid.Adapters
         }
         public void update()
         {
-            // Requires GetSchoolNotifications to return a List<SchoolNotification>. The cast
-            // throws otherwise. The caller must then call NotifyDataSetChanged.
-            SchoolNotifications = (List<SchoolNotification>)SchoolNotificationManager.GetSchoolNotifications();
+            // The caller must then call NotifyDataSetChanged.
+            SchoolNotifications = SchoolNotificationManager.GetSchoolNotifications();
         }
         public override SchoolNotification this[int position]
         {

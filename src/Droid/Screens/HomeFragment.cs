@@ -104,9 +104,6 @@ namespace MelvoRo.Droid.Screens
 		public override bool OnContextItemSelected(IMenuItem item)
 		{
 
-			var info = (AdapterView.AdapterContextMenuInfo)item.MenuInfo;
-			var itemId = item.ItemId;
-			
 			Toast.MakeText(Context, "Selected for item ", ToastLength.Short).Show();
 			// Returning true marks the selection as handled here.
 			return true;
