@@ -30,7 +30,7 @@ namespace MelvoRo.Droid
         private async void Check()
         {
             if (!AppStatus.IsActive && await FeedsManager.UpdateNotificationsFromService())
-                Notify(NotificationFragment.NOTIFICATIO_ID, Resource.String.newNotices, Open("fromNote"));
+                Notify(NotificationFragment.NOTIFICATION_ID, Resource.String.newNotices, Open("fromNote"));
             if (!AppStatus.IsActive && await FeedsManager.UpdateActivitiesFromService())
                 Notify(ACTIVITIES_ID, Resource.String.newActivities, Open("fromActivity"));
             foreach (var room in ClassRoomManager.GetClassRooms())

@@ -102,10 +102,10 @@ namespace MelvoRo.Droid
                         transaction.Replace(Resource.Id.content_frame, new HomeFragment());
                         int serverClassId = Intent.Extras.GetInt("serverId");
                         string className = Intent.Extras.GetString("className");
-                        Intent tt = new Intent(this, typeof(MyGroupActivity));
-                        tt.PutExtra("MyGroupId", serverClassId);//to get activities belong to the class by serverClassId
-                        tt.PutExtra("MyGroupName", className);
-                        StartActivity(tt);
+                        Intent myGroupIntent = new Intent(this, typeof(MyGroupActivity));
+                        myGroupIntent.PutExtra("MyGroupId", serverClassId);//to get activities belong to the class by serverClassId
+                        myGroupIntent.PutExtra("MyGroupName", className);
+                        StartActivity(myGroupIntent);
                         break;
                     case "fromActivity":
                         transaction.Replace(Resource.Id.content_frame, new HomeFragment());
@@ -168,9 +168,9 @@ namespace MelvoRo.Droid
                 case Resource.Id.nav_groups:
                     //This item will navigate user to Class Rooms Activity
 
-                    Intent tt = new Intent(this, typeof(GroupsActivity));
-                    tt.PutExtra("MyData", "Data from Activity1");
-                    StartActivityForResult(tt, 1100);
+                    Intent groupsIntent = new Intent(this, typeof(GroupsActivity));
+                    groupsIntent.PutExtra("MyData", "Data from Activity1");
+                    StartActivityForResult(groupsIntent, 1100);
                     
                     break;
                 case Resource.Id.nav_home:
@@ -188,41 +188,41 @@ namespace MelvoRo.Droid
 
                     //This item will replace the fragment with NotificationFragment 
 
-                    FragmentTransaction transaction2 = FragmentManager.BeginTransaction();
-                    transaction2.AddToBackStack(null);
-                    transaction2.Replace(Resource.Id.content_frame, new NotificationFragment());
-                    transaction2.Commit();
+                    FragmentTransaction notificationsTransaction = FragmentManager.BeginTransaction();
+                    notificationsTransaction.AddToBackStack(null);
+                    notificationsTransaction.Replace(Resource.Id.content_frame, new NotificationFragment());
+                    notificationsTransaction.Commit();
                     break;
 
                 case Resource.Id.nav_schedule:
 
                     //This item will replace the fragment with ScheduleFragment 
-                    FragmentTransaction transaction4 = FragmentManager.BeginTransaction();
-                    transaction4.AddToBackStack(null);
-                    transaction4.Replace(Resource.Id.content_frame, new ScheduleFragment());
-                    transaction4.Commit();
+                    FragmentTransaction scheduleTransaction = FragmentManager.BeginTransaction();
+                    scheduleTransaction.AddToBackStack(null);
+                    scheduleTransaction.Replace(Resource.Id.content_frame, new ScheduleFragment());
+                    scheduleTransaction.Commit();
                     break;
                 case Resource.Id.nav_about:
 
-                    Intent tt2 = new Intent(this, typeof(AboutSchoolActivity));
-                    tt2.PutExtra("MyGroupId", e.MenuItem.ItemId);//to get activities belong to the class by group(classroom serverId)
-                    StartActivity(tt2);
+                    Intent aboutSchoolIntent = new Intent(this, typeof(AboutSchoolActivity));
+                    aboutSchoolIntent.PutExtra("MyGroupId", e.MenuItem.ItemId);//to get activities belong to the class by group(classroom serverId)
+                    StartActivity(aboutSchoolIntent);
                     break;
                 case Resource.Id.nav_aboutPridetro:
 
-                    Intent tt3 = new Intent(this, typeof(AboutPridetro));
-                    StartActivity(tt3);
+                    Intent aboutPridetroIntent = new Intent(this, typeof(AboutPridetro));
+                    StartActivity(aboutPridetroIntent);
                     break;
                 default:
                     // A classroom whose ServerId equals 9 could not be opened from here, since 9
                     // is the placeholder id.
                     if (e.MenuItem.ItemId != 9)//coz the value of noClassroomsId is 9, we don't need to open it.
                     {
-                        Intent tt4 = new Intent(this, typeof(MyGroupActivity));
-                        tt4.PutExtra("MyGroupId", e.MenuItem.ItemId);//to get activities belong to the class by group(classroom serverId)
+                        Intent myGroupIntent = new Intent(this, typeof(MyGroupActivity));
+                        myGroupIntent.PutExtra("MyGroupId", e.MenuItem.ItemId);//to get activities belong to the class by group(classroom serverId)
                         // The menu title is passed on as the class name.
-                        tt4.PutExtra("MyGroupName", e.MenuItem.TitleFormatted.ToString());//to show the name of the class we opend
-                        StartActivity(tt4);
+                        myGroupIntent.PutExtra("MyGroupName", e.MenuItem.TitleFormatted.ToString());//to show the name of the class we opend
+                        StartActivity(myGroupIntent);
                     }
 
                     break;

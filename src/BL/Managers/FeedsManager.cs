@@ -62,15 +62,15 @@ namespace MelvoRo.BL.Managers
         {
             bool isUpdated = false;
             var schoolService = new SchoolService();
-            var notefications = await schoolService.RefreshNotificationsAsync();
+            var notifications = await schoolService.RefreshNotificationsAsync();
             // Like activities, this list leaves out rows flagged as deleted.
-            var dbNotefications = SchoolNotificationManager.GetSchoolNotifications();
+            var dbNotifications = SchoolNotificationManager.GetSchoolNotifications();
 
 
-            foreach (var note in notefications)
+            foreach (var note in notifications)
             {
                 bool found = false;
-                foreach (var dbNote in dbNotefications)
+                foreach (var dbNote in dbNotifications)
                 {
                     if (note.note_id.ToString() == dbNote.ServerId.ToString())
                     {

@@ -153,29 +153,29 @@ namespace MelvoRo.Droid.Adapters
                                 // Images go into a folder named after the app at the root of
                                 // external storage. Mkdirs also creates any missing parent folders
                                 // the first time.
-                                Java.IO.File file1 = new Java.IO.File(
+                                Java.IO.File folder = new Java.IO.File(
                                     Android.OS.Environment.ExternalStorageDirectory.AbsolutePath +
                                     "/" + view.Context.GetString(Resource.String.app_name) + "/");
-                                if (!file1.Exists())
+                                if (!folder.Exists())
                                 {
-                                    file1.Mkdirs();
+                                    folder.Mkdirs();
                                 }
 
                                 // The name comes from the current tick count, e.g.
                                 // 636000000000000000_sa.png. Two saves only get the same name if
                                 // they fall within the same tick.
-                                var file = System.DateTime.Now.Ticks;
-                                var imageName = file.ToString() + "_sa" + ".png";
+                                var time = System.DateTime.Now.Ticks;
+                                var imageName = time.ToString() + "_sa" + ".png";
 
-                                string fpath = file1.AbsolutePath;
+                                string fpath = folder.AbsolutePath;
 
                                 System.IO.File.WriteAllBytes(System.IO.Path.Combine(fpath, imageName), bData);
                                 //Refresh the Gallery with new image On SD card.
                                 Intent sdintent = new Intent(Intent.ActionMediaScannerScanFile);
                                 // This broadcast asks the media scanner to index the new file, so
                                 // the gallery lists it without waiting for a full rescan.
-                                Android.Net.Uri contetUri = Android.Net.Uri.FromFile(new Java.IO.File(fpath + "/" + imageName));
-                                sdintent.SetData(contetUri);
+                                Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(fpath + "/" + imageName));
+                                sdintent.SetData(contentUri);
                                 view.Context.SendBroadcast(sdintent);
                                 Android.Widget.Toast.MakeText(view.Context, "Image was saved to the Gallery!", Android.Widget.ToastLength.Long).Show();
 
@@ -187,18 +187,18 @@ namespace MelvoRo.Droid.Adapters
                                 {
                                     if (e2.Error != null) return;
                                     byte[] bData = e2.Result;
-                                    Java.IO.File file1 = new Java.IO.File(
+                                    Java.IO.File folder = new Java.IO.File(
                                         Android.OS.Environment.ExternalStorageDirectory.AbsolutePath +
                                         "/" + view.Context.GetString(Resource.String.app_name) + "/");
-                                    if (!file1.Exists())
+                                    if (!folder.Exists())
                                     {
-                                        file1.Mkdirs();
+                                        folder.Mkdirs();
                                     }
 
-                                    var file = System.DateTime.Now.Ticks;
-                                    var imageName = file.ToString() + "_sa" + ".png";
+                                    var time = System.DateTime.Now.Ticks;
+                                    var imageName = time.ToString() + "_sa" + ".png";
 
-                                    string fpath = file1.AbsolutePath;
+                                    string fpath = folder.AbsolutePath;
 
                                     System.IO.File.WriteAllBytes(System.IO.Path.Combine(fpath, imageName), bData);
                                     //Refresh the Gallery with new image On SD card.
@@ -210,8 +210,8 @@ namespace MelvoRo.Droid.Adapters
                                     }
                                     else
                                     {
-                                        Android.Net.Uri contetUri = Android.Net.Uri.FromFile(new Java.IO.File(fpath + "/" + imageName));
-                                        sdintent.SetData(contetUri);
+                                        Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(fpath + "/" + imageName));
+                                        sdintent.SetData(contentUri);
                                         view.Context.SendBroadcast(sdintent);
                                         path_image = fpath + "/" + imageName;
                                     }

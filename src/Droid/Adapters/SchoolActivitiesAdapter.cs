@@ -104,9 +104,9 @@ namespace MelvoRo.Droid.Adapters
 			if (!vh.Image.HasOnClickListeners) {	
 				vh.Image.Click += (sender, e) => {
 					View v = (View)sender;
-					var activity = new Intent(v.Context, typeof(ImageActivity));
-					activity.PutExtra("avatorUrl", vh.urlOriginal );
-					v.Context.StartActivity(activity);
+					var intent = new Intent(v.Context, typeof(ImageActivity));
+					intent.PutExtra("avatorUrl", vh.urlOriginal );
+					v.Context.StartActivity(intent);
 				};
 			}
 

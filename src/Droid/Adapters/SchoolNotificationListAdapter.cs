@@ -20,9 +20,9 @@ namespace MelvoRo.Droid.Adapters
         protected IList<SchoolNotification> SchoolNotifications = new List<SchoolNotification>();
 
 
-        public SchoolNotificationListAdapter(Android.App.Fragment notificationssFragment)
+        public SchoolNotificationListAdapter(Android.App.Fragment notificationsFragment)
         {
-            context = notificationssFragment.Activity;
+            context = notificationsFragment.Activity;
             // Called while the fragment creates its view, so Activity is already set for GetView
             // to inflate with.
             SchoolNotifications = SchoolNotificationManager.GetSchoolNotifications();

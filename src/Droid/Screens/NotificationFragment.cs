@@ -32,12 +32,12 @@ namespace MelvoRo.Droid.Screens
 	{
 		private SwipeRefreshLayout refresher;
 
-		public const int NOTIFICATIO_ID = 1;
+		public const int NOTIFICATION_ID = 1;
 
 		protected SchoolNotificationListAdapter SchoolNotificationList;
 		protected IList<SchoolNotification> SchoolNotifications;
 
-		SchoolNotificationListAdapter schoolNotificatiosAdapter;
+		SchoolNotificationListAdapter schoolNotificationsAdapter;
 
 
 		public override void OnCreate(Bundle savedInstanceState)
@@ -50,12 +50,12 @@ namespace MelvoRo.Droid.Screens
 			// Use this to return your custom view for this Fragment
 			var view = inflater.Inflate(Resource.Layout.Notifications, container, false);
 			ListView notificationsListView = view.FindViewById<ListView>(Resource.Id.NotificationListView);
-			schoolNotificatiosAdapter = new SchoolNotificationListAdapter(this);
-			notificationsListView.Adapter = schoolNotificatiosAdapter;
+			schoolNotificationsAdapter = new SchoolNotificationListAdapter(this);
+			notificationsListView.Adapter = schoolNotificationsAdapter;
 			refresher = view.FindViewById<SwipeRefreshLayout>(Resource.Id.refresher);
 			refresher.SetColorSchemeResources(Resource.Color.swipeRefreshColor1, Resource.Color.swipeRefreshColor2, Resource.Color.swipeRefreshColor3, Resource.Color.swipeRefreshColor4);
 			refresher.Refresh += HandleRefresh;
-			// Its continuation touches both schoolNotificatiosAdapter and refresher, so it starts
+			// Its continuation touches both schoolNotificationsAdapter and refresher, so it starts
 			// once both are assigned.
 			UpdateFromService();
 			return view;
@@ -67,8 +67,8 @@ namespace MelvoRo.Droid.Screens
 			var updated = await FeedsManager.UpdateNotificationsFromService();
 			if (updated)
 			{
-				schoolNotificatiosAdapter.update();
-				schoolNotificatiosAdapter.NotifyDataSetChanged();
+				schoolNotificationsAdapter.update();
+				schoolNotificationsAdapter.NotifyDataSetChanged();
 			}
 			// Also runs on the first load, where no refresh is showing. Setting false then has no
 			// visible effect.

@@ -37,7 +37,7 @@ namespace MelvoRo.Droid.Screens
 		RecyclerView.LayoutManager layoutManager;
 		ScheduleAdapter adapter;
 		SwipeRefreshLayout refresher;
-		protected List<ScheduleFeed> activities;
+		protected List<ScheduleFeed> schedules;
 
 
 		public override void OnCreate(Bundle savedInstanceState)
