@@ -29,7 +29,7 @@ namespace MelvoRo.Droid.Adapters
         }
         public void update()
         {
-            // The caller must then call NotifyDataSetChanged.
+            // The caller must call NotifyDataSetChanged afterwards.
             SchoolNotifications = SchoolNotificationManager.GetSchoolNotifications();
         }
         public override SchoolNotification this[int position]
